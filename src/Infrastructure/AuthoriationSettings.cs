@@ -26,6 +26,13 @@ namespace SeldeLia.DevKit.Authorization.Infrastructure
         public string Password { get; set; }
     }
 
+    /// <summary>
+    /// Sign-in through outside providers; nothing in this module reads it yet.
+    /// </summary>
+    public class AuthorizationExternalLoginsSettings
+    {
+    }
+
     public class AuthorizationControlSettings
     {
         public bool EnableTwoFactor { get; set; }

@@ -1,3 +1,4 @@
+using SeldeLia.DevKit.Authorization.Domain.Roles;
 using SeldeLia.DevKit.Authorization.Domain.Users;
 using SeldeLia.DevKit.Infrastructure.Database;
 using MongoDB.Driver;
@@ -14,6 +15,7 @@ internal class AuthorizationDbContext : MongoDbContext
     }
 
     public IMongoCollection<User> Users { get; private set; }
+    public IMongoCollection<Role> Roles { get; private set; }
     protected override void CreateIndexes()
     {
         // Email is unique, so two users can never share an address; registering a duplicate fails

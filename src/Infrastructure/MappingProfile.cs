@@ -1,8 +1,10 @@
 using AutoMapper;
+using SeldeLia.DevKit.Authorization.Domain.Roles;
 using SeldeLia.DevKit.Authorization.Domain.Users;
 using SeldeLia.DevKit.Authorization.Dtos.Account;
 using SeldeLia.DevKit.Authorization.Dtos.Operators;
 using SeldeLia.DevKit.Authorization.Dtos.Otps;
+using SeldeLia.DevKit.Authorization.Dtos.Roles;
 using SeldeLia.DevKit.Authorization.Dtos.Users;
 using SeldeLia.DevKit.Contracts.Dtos;
 
@@ -23,6 +25,7 @@ namespace SeldeLia.DevKit.Authorization.Infrastructure
                 .ForMember(dest => dest.LastLoginTime, 
                     opt => opt.MapFrom(src => src.LastLoginTime.ToLocalTime()));
             CreateMap<Otp, GetOtpDto>();
+            CreateMap<Role, GetRoleDto>();
         }
     }
 }

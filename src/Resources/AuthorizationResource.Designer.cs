@@ -174,6 +174,15 @@ namespace SeldeLia.DevKit.Authorization.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Otp.
+        /// </summary>
+        public static string Otp {
+            get {
+                return ResourceManager.GetString("Otp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Otp contact.
         /// </summary>
         public static string Otp_Contact {
@@ -251,6 +260,24 @@ namespace SeldeLia.DevKit.Authorization.Resources {
         public static string Role {
             get {
                 return ResourceManager.GetString("Role", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Role name.
+        /// </summary>
+        public static string Role_Name {
+            get {
+                return ResourceManager.GetString("Role_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Users count.
+        /// </summary>
+        public static string Role_Users_Count {
+            get {
+                return ResourceManager.GetString("Role_Users_Count", resourceCulture);
             }
         }
         

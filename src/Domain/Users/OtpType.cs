@@ -1,5 +1,3 @@
-using SeldeLia.DevKit.Application.Helpers.Enums;
-
 namespace SeldeLia.DevKit.Authorization.Domain.Users;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using SeldeLia.DevKit.Application.Dtos;
-using SeldeLia.DevKit.Application.Helpers.Enums;
 
 namespace SeldeLia.DevKit.Authorization.Dtos.Account;
 

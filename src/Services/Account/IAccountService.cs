@@ -1,4 +1,5 @@
 using SeldeLia.DevKit.Authorization.Dtos.Account;
+using SeldeLia.DevKit.Authorization.Dtos.Users;
 using SeldeLia.DevKit.Core.Helpers;
 
 namespace SeldeLia.DevKit.Authorization.Services.Account;

@@ -3,6 +3,7 @@ using SeldeLia.DevKit.Authorization.Dtos.Operators;
 using SeldeLia.DevKit.Contracts.Dtos;
 using SeldeLia.DevKit.Core.Helpers;
 using SeldeLia.DevKit.Authorization.Dtos.Account;
+using SeldeLia.DevKit.Authorization.Dtos.Users;
 
 namespace SeldeLia.DevKit.Authorization.Services.Operators;
 
@@ -20,7 +21,7 @@ public interface IOperatorService
     /// </summary>
     Task<Result<CommandResult>> UpdateRoles(
         string userId,
-        UpdateOperatorRolesDto input
+        UpdateUserRolesDto input
     );
 
     Task<Result<SearchOutputDto<GetOperatorDto>>> SearchOperators(

@@ -1,6 +1,7 @@
 using SeldeLia.DevKit.Application.Srvices;
 using SeldeLia.DevKit.Authorization.Domain.Users;
 using SeldeLia.DevKit.Authorization.Dtos.Account;
+using SeldeLia.DevKit.Authorization.Dtos.Users;
 using SeldeLia.DevKit.Authorization.Dtos.Operators;
 using SeldeLia.DevKit.Authorization.UseCases.Account.RegisterUser;
 using SeldeLia.DevKit.Authorization.UseCases.Operators.GetOperator;
@@ -36,7 +37,7 @@ internal class OperatorService : ApplicationService, IInternalOperatorService, I
         return await _requestDispatcher.SendQuery(new GetOperatorRequest(userId));
     }
 
-    public async Task<Result<CommandResult>> UpdateRoles(string userId, UpdateOperatorRolesDto input)
+    public async Task<Result<CommandResult>> UpdateRoles(string userId, UpdateUserRolesDto input)
     {
         return await _requestDispatcher.SendCommand(new UpdateOperatorRolesRequest(userId, input.Roles));
     }

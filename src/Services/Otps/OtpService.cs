@@ -3,7 +3,6 @@ using SeldeLia.DevKit.Authorization.Domain.Users;
 using SeldeLia.DevKit.Authorization.Dtos.Account;
 using SeldeLia.DevKit.Authorization.Dtos.Otps;
 using SeldeLia.DevKit.Authorization.UseCases.Account.LockoutUser;
-using SeldeLia.DevKit.Authorization.UseCases.Account.SetUserEmailConfirmationState;
 using SeldeLia.DevKit.Authorization.UseCases.Account.SetUserLastLoginTime;
 using SeldeLia.DevKit.Authorization.UseCases.Account.SetUserTwoFactorState;
 using SeldeLia.DevKit.Authorization.UseCases.Otps.CreateOtp;

@@ -7,6 +7,7 @@ using SeldeLia.DevKit.Contracts.IntegrationEvents;
 using SeldeLia.DevKit.Core.Helpers;
 using MediatR;
 using Microsoft.Extensions.Logging;
+using UserRegistered = SeldeLia.DevKit.Contracts.IntegrationEvents.UserRegistered;
 
 #endregion
 

@@ -1,0 +1,6 @@
+namespace SeldeLia.DevKit.Authorization.Dtos.Users;
+
+public class ChangeUserEmailDto
+{
+    public string Email { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace SeldeLia.DevKit.Authorization.Dtos.Users;
+
+public class ChangeUserMobileDto
+{
+    public string Mobile { get; set; }
+}
