@@ -5,5 +5,5 @@ set -euo pipefail
 root="$(cd "$(dirname "$0")/.." && pwd)"
 
 bash "$root/stubs/mongo/start.sh" 27117 > /dev/null
-dotnet msbuild "$root/examples/Host" -restore -nologo -v:q >&2
+dotnet msbuild "$root/examples/Host" -restore -nologo -v:q -clp:ErrorsOnly >&2
 exec dotnet "$root/examples/Host/bin/Debug/net10.0/Host.dll" "$@"

@@ -442,7 +442,7 @@ public sealed class User : AggregateRoot
         var otp = GetOtpById(otpId);
         otp.SetAsUsed();
 
-        AddDomainEvent(new OtpSetAsUsed(Id));
+        AddDomainEvent(new OtpSetAsUsed(otpId));
         TrackChange(nameof(OtpSetAsUsed));
     }
 
