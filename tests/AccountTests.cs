@@ -143,6 +143,7 @@ public class AccountTests
         Assert.True(first.Value.User.Account.EmailConfirmed);
         Assert.Equal(first.Value.User.Id, second.Value.User.Id);
         Assert.Equal("Ann", Assert.Single(module.Outbox.Registered).Name);
+        Assert.Equal(["Password is wrong"], (await module.Login("ann@example.com", "any-password")).Errors);
     }
 
     [Fact]
