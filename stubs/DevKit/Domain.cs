@@ -112,10 +112,7 @@ namespace SeldeLia.DevKit.Domain.Exceptions
         public DomainException(string key, Type resourceType, MessagePlaceholder[]? placeholders)
             : base(Format(key, resourceType, placeholders))
         {
-            Key = key;
         }
-
-        public string Key { get; }
 
         private static string Format(string key, Type resourceType, MessagePlaceholder[]? placeholders)
         {
