@@ -78,7 +78,7 @@ public class UserTests
     }
 
     [Fact]
-    public async Task ChangeEmailAndMobile_RefuseInvalidValuesAndAnotherUsersEmail()
+    public async Task ChangeEmailAndMobile_RefuseInvalidValuesAndAnotherUsersEmailOrMobile()
     {
         using var module = new TestModule();
         module.SignIn(await module.RegisterUser("ann@example.com"));
@@ -88,8 +88,10 @@ public class UserTests
         var taken = await users.ChangeEmail(new ChangeUserEmailDto { Email = "bob@example.com" });
         var invalidEmail = await users.ChangeEmail(new ChangeUserEmailDto { Email = "ann" });
         var invalidMobile = await users.ChangeMobile(new ChangeUserMobileDto { Mobile = "12ab" });
+        var takenMobile = await users.ChangeMobile(new ChangeUserMobileDto { Mobile = "+15550000001" });
 
         Assert.Equal(["User email already exists."], taken.Errors);
+        Assert.Equal(["User mobile already exists."], takenMobile.Errors);
         Assert.Equal(["User email is not valid."], invalidEmail.Errors);
         Assert.Equal(["User mobile is not valid."], invalidMobile.Errors);
     }

@@ -375,7 +375,7 @@ public sealed class User : AggregateRoot
         // conflict with itself.
         if (!userRepository.MobileIsUnique(Id, Mobile))
         {
-            throw UserExceptions.EmailMustBeUnique();
+            throw UserExceptions.MobileMustBeUnique();
         }
     }
 

@@ -46,6 +46,11 @@ internal static class UserExceptions
             typeof(CoreResource),
             [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Email, typeof(AuthorizationResource))]);
 
+    public static DomainException MobileMustBeUnique()
+        => new(nameof(CoreResource.ALready_Exists),
+            typeof(CoreResource),
+            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Mobile, typeof(AuthorizationResource))]);
+
     //login
     public static DomainException PasswordIsRequired()
         => new(nameof(CoreResource.Required),
