@@ -49,11 +49,11 @@ public class AccountTests
     {
         using var module = new TestModule(("Authorization:Settings:SendWelcomeEmailOnRegister", "true"));
 
-        await module.RegisterUser("ann@example.com", name: "Ann");
+        await module.RegisterUser("ann@example.com", name: "Ann <i>Lee</i>");
 
         var mail = Assert.Single(module.Outbox.Emails);
         Assert.Equal(("ann@example.com", "Welcome to Security Test"), (mail.To, mail.Subject));
-        Assert.Contains("Welcome to Security Test, Ann!", mail.Body);
+        Assert.Contains("Welcome to Security Test, Ann &lt;i&gt;Lee&lt;/i&gt;!", mail.Body);
         Assert.Contains("created for ann@example.com", mail.Body);
     }
 
@@ -197,16 +197,18 @@ public class AccountTests
     }
 
     [Fact]
-    public async Task ChangeUserPassword_ChecksTheOldPasswordFirst_ThenOnlyTheNewOneLogsIn()
+    public async Task ChangeUserPassword_ChecksTheOldPasswordFirst_RefusesAShortNewOne_ThenOnlyTheNewOneLogsIn()
     {
         using var module = new TestModule();
         module.SignIn(await module.RegisterUser("ann@example.com"));
         var account = module.Get<IAccountService>();
 
         var wrongOld = await account.ChangeUserPassword(new ChangeUserPasswordDto { OldPassword = "nope", NewPassword = "password2" });
+        var tooShort = await account.ChangeUserPassword(new ChangeUserPasswordDto { OldPassword = "password1", NewPassword = "pass" });
         var changed = await account.ChangeUserPassword(new ChangeUserPasswordDto { OldPassword = "password1", NewPassword = "password2" });
 
         Assert.Equal(["Password is wrong"], wrongOld.Errors);
+        Assert.Equal(["Password length is less than required"], tooShort.Errors);
         Assert.True(changed.IsSuccess);
         Assert.False((await module.Login("ann@example.com", "password1")).IsSuccess);
         Assert.True((await module.Login("ann@example.com", "password2")).IsSuccess);

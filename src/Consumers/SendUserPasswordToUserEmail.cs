@@ -55,9 +55,8 @@ internal class SendUserPasswordToUserEmail : INotificationHandler<OtpCreated>
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name)
             .Replace("{PASSWORD}", request.Password);
 
-        // The last argument marks the body as HTML. The send is not awaited, so this method
-        // finishes synchronously.
-        _emailService.Send(request.Contact, "Password Reset Code", bodyTemplate, true);
+        // The last argument marks the body as HTML.
+        await _emailService.Send(request.Contact, "Password Reset Code", bodyTemplate, true);
 
         // Only the address is logged; the code itself is kept out of the log.
         _logger.LogInformation("Sent password email to {UserEmail}", request.Contact);
@@ -69,7 +68,7 @@ internal class SendUserPasswordToUserEmail : INotificationHandler<OtpCreated>
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name)
             .Replace("{PASSWORD}", request.Password);
 
-        _emailService.Send(request.Contact, "Email Confirmation Code", bodyTemplate, true);
+        await _emailService.Send(request.Contact, "Email Confirmation Code", bodyTemplate, true);
 
         _logger.LogInformation("Sent confirmation email to {UserEmail}", request.Contact);
     }
@@ -80,7 +79,7 @@ internal class SendUserPasswordToUserEmail : INotificationHandler<OtpCreated>
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name)
             .Replace("{VERIFICATION_CODE}", request.Password);
 
-        _emailService.Send(request.Contact, "Two-Factor Login Code", bodyTemplate, true);
+        await _emailService.Send(request.Contact, "Two-Factor Login Code", bodyTemplate, true);
 
         _logger.LogInformation("Sent two-factor email to {UserEmail}", request.Contact);
     }

@@ -52,8 +52,7 @@ internal class SendUserPasswordToUserMobile : INotificationHandler<OtpCreated>
             .Replace("{PASSWORD}", request.Password)
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name);
 
-        // The send is not awaited; the handler returns as soon as the call comes back.
-        _smsService.Send(request.Contact, body);
+        await _smsService.Send(request.Contact, body);
 
         _logger.LogInformation("Sent password SMS to {UserMobile}", request.Contact);
     }
@@ -64,7 +63,7 @@ internal class SendUserPasswordToUserMobile : INotificationHandler<OtpCreated>
             .Replace("{PASSWORD}", request.Password)
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name);
 
-        _smsService.Send(request.Contact, body);
+        await _smsService.Send(request.Contact, body);
 
         _logger.LogInformation("Sent confirmation SMS to {UserMobile}", request.Contact);
     }
@@ -75,7 +74,7 @@ internal class SendUserPasswordToUserMobile : INotificationHandler<OtpCreated>
             .Replace("{PASSWORD}", request.Password)
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name);
 
-        _smsService.Send(request.Contact, body);
+        await _smsService.Send(request.Contact, body);
 
         _logger.LogInformation("Sent two-factor SMS to {UserMobile}", request.Contact);
     }

@@ -1,3 +1,4 @@
+using System.Net;
 using SeldeLia.DevKit.Application.Srvices;
 using SeldeLia.DevKit.Authorization.Domain.Users;
 using SeldeLia.DevKit.Authorization.Helpers;
@@ -39,13 +40,13 @@ internal class SendWelcomeEmailOnRegister : INotificationHandler<UserRegistered>
         // the user name itself contains {APPLICATION_NAME}.
         string mailBody = EmailTemplates.WELCOME_TEMPLATE
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name)
-            .Replace("{USER_NAME}", request.Name)
+            .Replace("{USER_NAME}", WebUtility.HtmlEncode(request.Name))
             .Replace("{APPLICATION_NAME}", _applicationSettings.Default.Name)
             .Replace("{USER_EMAIL}", request.Email);
 
-        // The last argument marks the body as HTML, and the subject carries the substituted
-        // application name.
-        _emailService.Send(request.Email, mailSubject, mailBody, true);
+        // The last argument marks the body as HTML, so the user's name goes in encoded; the subject
+        // carries the substituted application name.
+        await _emailService.Send(request.Email, mailSubject, mailBody, true);
 
         _logger.LogInformation("Sent welcome email to {UserMobile}", request.Email);
     }

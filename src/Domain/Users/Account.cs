@@ -38,8 +38,8 @@ public record Account : BaseValueObject
 
     public static Account CreateWithPassword(IPasswordService passwordService, string password)
     {
-        // Only CreateWithPassword enforces the minimum length; ResetPassword and ChangePassword
-        // hash whatever they are given.
+        // CreateWithPassword and ChangePassword enforce the minimum length; ResetPassword hashes
+        // the generated code it is given.
         if (password.Length < PASSWORD_MIN_LENGTH)
         {
             throw UserExceptions.PasswordLengthIsLessThanRequired(PASSWORD_MIN_LENGTH);
@@ -135,6 +135,11 @@ public record Account : BaseValueObject
 
     public void ChangePassword(IPasswordService passwordService, string password)
     {
+        if (password.Length < PASSWORD_MIN_LENGTH)
+        {
+            throw UserExceptions.PasswordLengthIsLessThanRequired(PASSWORD_MIN_LENGTH);
+        }
+
         Password = Password.Create(passwordService, password);
     }
 

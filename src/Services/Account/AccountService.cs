@@ -168,7 +168,8 @@ public class AccountService : ApplicationService, IAccountService
     {
         var isRegisteredResult = await _requestDispatcher
             .SendQuery(new IsEmailRegisteredRequest(email));
-        // A failed registration check is not inspected; its Value is used as returned.
+        if (isRegisteredResult.IsFailure)
+            return Result.Failure<GetAuthenticationDto>(isRegisteredResult.Errors);
         if (!isRegisteredResult.Value)
         {
             if (_authorizationSettings.Settings.EnableRegister)

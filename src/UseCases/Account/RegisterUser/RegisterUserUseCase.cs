@@ -47,10 +47,8 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.RegisterUser
             }
 
             await _userRepository.AddAsync(user);
-            // The publishing calls here are not awaited, so the result can return before
-            // publishing finishes and their failures do not reach the caller.
-            PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
-            PublishIntegrationEvent(user);
+            await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
+            await PublishIntegrationEvent(user);
             return CommandResult.Create(string.Empty, user.Id);
         }
 

@@ -38,8 +38,8 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.RegisterUserWithoutPass
             user.ConfirmEmail();
 
             await _userRepository.AddAsync(user);
-            PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
-            PublishIntegrationEvent(user);
+            await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
+            await PublishIntegrationEvent(user);
             return CommandResult.Create(string.Empty, user.Id);
         }
 
