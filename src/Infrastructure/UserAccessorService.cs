@@ -41,13 +41,13 @@ namespace SeldeLia.DevKit.Authorization.Infrastructure
             return _mapper.Map<GetUserContractDto>(user);
         }
 
-        public async Task<Result<CommandResult>> RegisterUser(string name, string email, string pasword)
+        public async Task<Result<CommandResult>> RegisterUser(string name, string email, string password)
         {
             var dto = new RegisterUserDto
             {
                 Name = name,
                 Email = email,
-                Password= pasword
+                Password= password
             };
             // The user service performs the registration, so its validation and result apply
             // unchanged.

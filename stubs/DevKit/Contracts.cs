@@ -32,7 +32,7 @@ namespace SeldeLia.DevKit.Contracts.Services
     public interface IUserAccessorService
     {
         Task<GetUserContractDto> GetUserById(string userId);
-        Task<Result<CommandResult>> RegisterUser(string name, string email, string pasword);
+        Task<Result<CommandResult>> RegisterUser(string name, string email, string password);
         Task<string> GetEmailByUserId(string userId);
         Task<string?> GetEmailByUserIdIfExists(string userId);
         Task<string?> GetUserIdByEmail(string email);

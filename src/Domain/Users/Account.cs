@@ -113,9 +113,9 @@ public record Account : BaseValueObject
         MobileConfirmed = value;
     }
 
-    public void SetTwoFactorState(TwoFactorState twoFactorStatus)
+    public void SetTwoFactorState(TwoFactorState twoFactorState)
     {
-        TwoFactorState = twoFactorStatus;
+        TwoFactorState = twoFactorState;
     }
 
     public void SetTwoFactorEnabled(bool value)

@@ -128,16 +128,16 @@ public sealed class User : AggregateRoot
         TrackChange(nameof(UserNameChanged));
     }
 
-    public void SetTwoFactorState(TwoFactorState twoFactorStatus)
+    public void SetTwoFactorState(TwoFactorState twoFactorState)
     {
-        if (Account.TwoFactorState == twoFactorStatus)
+        if (Account.TwoFactorState == twoFactorState)
         {
             return;
         }
 
-        Account.SetTwoFactorState(twoFactorStatus);
+        Account.SetTwoFactorState(twoFactorState);
 
-        AddDomainEvent(new UserTwoFactorStateSet(Id, twoFactorStatus));
+        AddDomainEvent(new UserTwoFactorStateSet(Id, twoFactorState));
         TrackChange(nameof(UserTwoFactorStateSet));
     }
 

@@ -37,9 +37,9 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.LockoutUser
                 throw AuthorizationExceptions.UserNotFound(request.Email);
             }
             // Version read before Lockout so the update can detect a competing write.
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             user.Lockout();
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
 

@@ -53,7 +53,7 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.ResetUserPassword
                 }
             }
 
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             // The code is 8 random characters from RandomDataGenerator and is passed to the user
             // in plain form, not kept here.
             var otp = RandomDataGenerator.GetRandomString(8);
@@ -61,7 +61,7 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.ResetUserPassword
             // when changing either call.
             user.CreateOtp(_passwordService, otp, request.Contact, OtpType.ResetPassword);
             user.ResetPassword(_passwordService, otp);
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
 

@@ -49,7 +49,7 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserIsBanned
 
             // Version read after both checks and before the change, for the concurrency-checked
             // save.
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             if (request.IsBanned)
             {
                 user.Ban();
@@ -58,7 +58,7 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserIsBanned
             {
                 user.Unban();
             }
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
 

@@ -38,9 +38,9 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserLastLoginTime
                 throw AuthorizationExceptions.UserNotFound(request.UserId);
             }
             // Snapshot of the version before the change, used by the concurrency-checked update.
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             user.SetLastLoginTimeToNow();
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             // Publishing follows the save so no event describes a change that failed to persist.
             await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);

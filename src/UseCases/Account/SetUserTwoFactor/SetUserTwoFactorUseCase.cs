@@ -39,7 +39,7 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserTwoFactor
             }
             // Captured before either branch mutates the user, so ConcurrencySafeUpdateAsync can
             // reject a save if another write changed the record meanwhile.
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             if (request.TwoFactorEnabled)
             {
                 user.EnableTwoFactor();
@@ -48,7 +48,7 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserTwoFactor
             {
                 user.DisableTwoFactor();
             }
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             // Domain events go out after the update and are not cancellable, so a stored change is
             // always announced.

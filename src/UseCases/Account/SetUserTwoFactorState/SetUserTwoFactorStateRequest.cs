@@ -13,10 +13,10 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserTwoFactorState
     /// </summary>
     internal class SetUserTwoFactorStateRequest : BaseCommand
     {
-        public SetUserTwoFactorStateRequest(string userId, TwoFactorState twoFactorStatus)
+        public SetUserTwoFactorStateRequest(string userId, TwoFactorState twoFactorState)
         {
             UserId = userId;
-            TwoFactorState = twoFactorStatus;
+            TwoFactorState = twoFactorState;
         }
         public string UserId { get; }
 

@@ -39,9 +39,9 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.SetUserTwoFactorState
             }
             // Version taken before the state change; the update fails if the stored version no
             // longer matches this value.
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             user.SetTwoFactorState(request.TwoFactorState);
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             await PublishDomainEventsAsync(user.GetDomainEvents(), CancellationToken.None);
 

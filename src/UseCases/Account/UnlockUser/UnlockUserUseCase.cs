@@ -39,9 +39,9 @@ namespace SeldeLia.DevKit.Authorization.UseCases.Account.UnlockUser
             }
             // The version read before Unlock is what the update compares against; reading it after
             // the change would defeat the concurrency check.
-            var beforeVerion = user.Version;
+            var beforeVersion = user.Version;
             user.Unlock();
-            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVerion);
+            await _userRepository.ConcurrencySafeUpdateAsync(user, beforeVersion);
 
             // Events are published only after the save succeeds, with CancellationToken.None so a
             // cancelled request cannot drop them once the change is stored.
