@@ -66,11 +66,9 @@ public record Account : BaseValueObject
 
         FailedLoginAttempts++;
 
-        // These literals repeat MAX_FAILED_ATTEMPTS and LOCKOUT_DURATION_MINUTES, so changing the
-        // constants alone changes nothing here.
-        if (FailedLoginAttempts >= 4)
+        if (FailedLoginAttempts >= MAX_FAILED_ATTEMPTS)
         {
-            LockoutEndTime = Timestamp.Create(DateTime.UtcNow.AddMinutes(15));
+            LockoutEndTime = Timestamp.Create(DateTime.UtcNow.AddMinutes(LOCKOUT_DURATION_MINUTES));
         }
     }
 

@@ -32,10 +32,7 @@ public record Password : BaseValueObject
 
     public static Password CreateEmpty()
     {
-        var hash = string.Empty;
-        var salt = string.Empty;
-
-        return new Password(salt, hash);
+        return new Password(string.Empty, string.Empty);
     }
 
     /// <summary>

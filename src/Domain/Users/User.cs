@@ -386,11 +386,6 @@ public sealed class User : AggregateRoot
             throw UserExceptions.EmailIsRequired();
         }
 
-        if (Email.IsNullOrEmptyOrWhiteSpace())
-        {
-            throw UserExceptions.EmailIsRequired();
-        }
-
         if (!InputValidator.IsValidEmail(Email))
         {
             throw UserExceptions.EmailIsNotValid();
@@ -466,9 +461,7 @@ public sealed class User : AggregateRoot
     {
         var specification = new UserCanNotHaveMoreThanOneActiveOtp();
 
-        var isSatisfiedBy = specification.IsSatisfiedBy(this);
-
-        if (!isSatisfiedBy)
+        if (!specification.IsSatisfiedBy(this))
         {
             throw UserExceptions.UserCanNotHaveMoreThanOneActiveOtpPerType();
         }
@@ -484,8 +477,6 @@ internal class UserCanNotHaveMoreThanOneActiveOtp : SeldeLia.DevKit.Domain.Speci
     {
         // Once a code expires or is used it no longer counts, so a new one can be created after
         // that.
-        var result = user.Otps.Count(o => o.IsActive()) <= 1;
-
-        return result;
+        return user.Otps.Count(o => o.IsActive()) <= 1;
     }
 }
