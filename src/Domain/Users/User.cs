@@ -463,7 +463,7 @@ public sealed class User : AggregateRoot
 
         if (!specification.IsSatisfiedBy(this))
         {
-            throw UserExceptions.UserCanNotHaveMoreThanOneActiveOtpPerType();
+            throw UserExceptions.UserCanNotHaveMoreThanOneActiveOtp();
         }
     }
 }

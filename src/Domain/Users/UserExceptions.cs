@@ -16,7 +16,7 @@ internal static class UserExceptions
     public static DomainException EmailIsRequired()
         => new(nameof(CoreResource.Required),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Email, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.User_Email, typeof(AuthorizationResource))]);
 
     /// <summary>
     /// Shares the generic Required message with the other required checks; only the placeholder
@@ -25,17 +25,17 @@ internal static class UserExceptions
     public static DomainException NameIsRequired()
         => new(nameof(CoreResource.Required),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@Name, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.Name, typeof(AuthorizationResource))]);
 
     public static DomainException EmailIsNotValid()
         => new(nameof(CoreResource.Invalid),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Email, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.User_Email, typeof(AuthorizationResource))]);
 
     public static DomainException MobileIsNotValid()
         => new(nameof(CoreResource.Invalid),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Mobile, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.User_Mobile, typeof(AuthorizationResource))]);
 
     /// <summary>
     /// The key is spelled ALready_Exists in CoreResource; nameof binds to that spelling, so
@@ -44,18 +44,18 @@ internal static class UserExceptions
     public static DomainException EmailMustBeUnique()
         => new(nameof(CoreResource.ALready_Exists),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Email, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.User_Email, typeof(AuthorizationResource))]);
 
     public static DomainException MobileMustBeUnique()
         => new(nameof(CoreResource.ALready_Exists),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Mobile, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.User_Mobile, typeof(AuthorizationResource))]);
 
     //login
     public static DomainException PasswordIsRequired()
         => new(nameof(CoreResource.Required),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@User_Password, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.User_Password, typeof(AuthorizationResource))]);
 
     /// <summary>
     /// No placeholders are passed, so the message cannot include the attempted password.
@@ -69,7 +69,7 @@ internal static class UserExceptions
     public static DomainException OtpContactIsRequired()
         => new(nameof(CoreResource.Required),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@Otp_Contact, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.Otp_Contact, typeof(AuthorizationResource))]);
 
     /// <summary>
     /// The contact goes in as plain text rather than a resource, so the message shows the value
@@ -83,29 +83,29 @@ internal static class UserExceptions
     public static DomainException OtpPasswordIsRequired()
         => new(nameof(CoreResource.Required),
             typeof(CoreResource),
-            [MessagePlaceholder.CreateResource(AuthorizationResource.@Otp_Password, typeof(AuthorizationResource))]);
+            [MessagePlaceholder.CreateResource(AuthorizationResource.Otp_Password, typeof(AuthorizationResource))]);
 
     public static DomainException InvalidOtp()
-        => new(nameof(AuthorizationResource.@Otp_Is_Invalid),
+        => new(nameof(AuthorizationResource.Otp_Is_Invalid),
             typeof(AuthorizationResource),
             null);
 
     public static DomainException OtpHasBeenUsed()
-        => new(nameof(AuthorizationResource.@Otp_Has_Been_Used),
+        => new(nameof(AuthorizationResource.Otp_Has_Been_Used),
             typeof(AuthorizationResource),
             null);
 
     public static DomainException OtpHasExpired()
-        => new(nameof(AuthorizationResource.@Otp_Has_Expired),
+        => new(nameof(AuthorizationResource.Otp_Has_Expired),
             typeof(AuthorizationResource),
             null);
 
     /// <summary>
-    /// At most one active code per OTP type is allowed for a user; this error is raised when that
-    /// limit would be exceeded.
+    /// At most one active code, of any OTP type, is allowed for a user; this error is raised when
+    /// that limit would be exceeded.
     /// </summary>
-    public static DomainException UserCanNotHaveMoreThanOneActiveOtpPerType()
-        => new(nameof(AuthorizationResource.@User_Already_Has_An_Active_Otp),
+    public static DomainException UserCanNotHaveMoreThanOneActiveOtp()
+        => new(nameof(AuthorizationResource.User_Already_Has_An_Active_Otp),
             typeof(AuthorizationResource),
             null);
 
