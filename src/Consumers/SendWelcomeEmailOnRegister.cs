@@ -17,9 +17,9 @@ internal class SendWelcomeEmailOnRegister : INotificationHandler<UserRegistered>
     private readonly IEmailService _emailService;
     private readonly ApplicationSettings _applicationSettings;
     private readonly AuthorizationSettings _authorizationSettings;
-    private readonly ILogger<SendUserPasswordToUserMobile> _logger;
+    private readonly ILogger<SendWelcomeEmailOnRegister> _logger;
 
-    public SendWelcomeEmailOnRegister(IEmailService emailService, ApplicationSettings applicationSettings, AuthorizationSettings authorizationSettings, ILogger<SendUserPasswordToUserMobile> logger)
+    public SendWelcomeEmailOnRegister(IEmailService emailService, ApplicationSettings applicationSettings, AuthorizationSettings authorizationSettings, ILogger<SendWelcomeEmailOnRegister> logger)
     {
         _emailService = emailService;
         _applicationSettings = applicationSettings;
@@ -48,6 +48,6 @@ internal class SendWelcomeEmailOnRegister : INotificationHandler<UserRegistered>
         // carries the substituted application name.
         await _emailService.Send(request.Email, mailSubject, mailBody, true);
 
-        _logger.LogInformation("Sent welcome email to {UserMobile}", request.Email);
+        _logger.LogInformation("Sent welcome email to {UserEmail}", request.Email);
     }
 }
