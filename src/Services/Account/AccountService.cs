@@ -186,8 +186,8 @@ public class AccountService : ApplicationService, IAccountService
         if (findUserResult.IsFailure)
             return Result.Failure<GetAuthenticationDto>(findUserResult.Errors);
         var user = findUserResult.Value;
-        // Only this passwordless path rejects banned users here; the password path does not check
-        // IsBanned.
+        // This passwordless path checks the ban here; the password path gets it from
+        // ValidateUserPassword.
         if (user.Account.IsBanned)
             return Result.Failure<GetAuthenticationDto>(_localizer[AuthorizationResource.User_Is_Banned]);
         if (!user.Account.EmailConfirmed && _authorizationSettings.Settings.ForceEmailConfirmationOnRegister)
